@@ -1,0 +1,22 @@
+using System.Collections.Generic;
+using System.Linq;
+using Assets.Scripts;
+using UnityEngine;
+
+/// <summary>
+/// The box of seedlings a transport tool carries, made from its children named "seedlingsbox".
+/// </summary>
+public class SeedlingsBox : MonoBehaviour
+{
+    public TransportTool Tool { get; private set; }
+
+    public static List<SeedlingsBox> CreateAll(TransportTool tool)
+    {
+        return tool.gameObject.FindChildrenWithNameContains(false, true, "seedlingsbox").Select(item =>
+        {
+            var box = item.AddComponent<SeedlingsBox>();
+            box.Tool = tool;
+            return box;
+        }).ToList();
+    }
+}

@@ -1,0 +1,85 @@
+// Stand-in for the Final IK store package (RootMotion.FinalIK): the components and solver settings
+// the game touches, as plain values; no inverse kinematics is solved.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace RootMotion.FinalIK
+{
+    public enum FullBodyBipedEffector { Body, LeftShoulder, RightShoulder, LeftThigh, RightThigh, LeftHand, RightHand, LeftFoot, RightFoot }
+
+    [Serializable]
+    public class IKMappingSpine
+    {
+        public float twistWeight = 1f;
+    }
+
+    [Serializable]
+    public class FBIKChain
+    {
+        public float reach = 0.1f;
+        public float pull = 1f;
+    }
+
+    [Serializable]
+    public class IKSolverFullBodyBiped
+    {
+        public int iterations = 4;
+        public float IKPositionWeight = 1f;
+        public float spineStiffness = 0.5f;
+        public float pullBodyVertical = 0.5f;
+        public float pullBodyHorizontal;
+        public IKMappingSpine spineMapping = new IKMappingSpine();
+        public FBIKChain leftArmChain = new FBIKChain();
+        public FBIKChain rightArmChain = new FBIKChain();
+        public FBIKChain leftLegChain = new FBIKChain();
+        public FBIKChain rightLegChain = new FBIKChain();
+        [NonSerialized] public Transform root;
+        [NonSerialized] public bool initiated;
+
+        public void Initiate(Transform root)
+        {
+            this.root = root;
+            initiated = true;
+        }
+    }
+
+    public class FullBodyBipedIK : MonoBehaviour
+    {
+        public IKSolverFullBodyBiped solver = new IKSolverFullBodyBiped();
+        public bool fixTransforms = true;
+    }
+
+    public class GrounderFBBIK : MonoBehaviour
+    {
+        public float weight = 1f;
+    }
+
+    public class InteractionObject : MonoBehaviour { }
+
+    // Remembers which effector interacts with which object.
+    public class InteractionSystem : MonoBehaviour
+    {
+        public float speed = 1f;
+        public FullBodyBipedIK ik;
+        public Collider characterCollider;
+        [NonSerialized] readonly Dictionary<FullBodyBipedEffector, InteractionObject> _interactions =
+            new Dictionary<FullBodyBipedEffector, InteractionObject>();
+
+        public bool StartInteraction(FullBodyBipedEffector effector, InteractionObject interactionObject, bool interrupt)
+        {
+            if (interactionObject == null) return false;
+            if (!interrupt && IsInInteraction(effector)) return false;
+            _interactions[effector] = interactionObject;
+            return true;
+        }
+
+        public bool IsInInteraction(FullBodyBipedEffector effector) =>
+            _interactions.TryGetValue(effector, out var o) && o != null;
+
+        public InteractionObject GetInteractionObject(FullBodyBipedEffector effector) =>
+            _interactions.TryGetValue(effector, out var o) ? o : null;
+
+        public void StopAll() => _interactions.Clear();
+    }
+}

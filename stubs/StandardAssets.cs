@@ -1,0 +1,26 @@
+// Stand-in for Unity's Standard Assets (UnityStandardAssets): the water and image-effect components
+// with their settings; nothing is rendered. The enums are in the global namespace so that scripts
+// name them bare.
+using UnityEngine;
+
+public enum WaterMode { None, Simple, Reflective, Refractive }
+
+public enum AntialiasingMode { None, SSAA, DLAA, FXAA1PresetA, FXAA1PresetB, FXAA2, FXAA3Console, NFAA }
+
+namespace UnityStandardAssets.Water
+{
+    public class Water : MonoBehaviour
+    {
+        public WaterMode waterMode = WaterMode.Refractive;
+    }
+}
+
+namespace UnityStandardAssets.ImageEffects
+{
+    public class Antialiasing : MonoBehaviour
+    {
+        public AntialiasingMode mode = AntialiasingMode.FXAA3Console;
+    }
+
+    public class ScreenSpaceAmbientOcclusion : MonoBehaviour { }
+}
