@@ -230,12 +230,13 @@ public class Staff : MonoBehaviour
     }
 
     /// <summary>
-    /// Walks through the door to its other side. With updateBuilding, going in makes the door's
-    /// building the current one and going out leaves it.
+    /// Walks through the door to its other side: out when the worker is in the door's building and
+    /// on its inner side, else in. With updateBuilding, going in makes the door's building the
+    /// current one and going out leaves it.
     /// </summary>
     public IEnumerator GoThroughEntranceCoroutine(Entrance entrance, bool updateBuilding = true)
     {
-        var leaving = entrance.IsInside(transform.position);
+        var leaving = CurrentBuilding == entrance.Building && entrance.IsInside(transform.position);
         yield return SimpleMovementCoroutine(entrance.transform.position);
         yield return SimpleMovementCoroutine(entrance.transform.position + entrance.transform.forward * (leaving ? -entrance.Depth : entrance.Depth));
         if (updateBuilding)

@@ -32,10 +32,11 @@ public class StaffPathfinding : MonoBehaviour
 
     private void Update()
     {
+        // The current target is the first one listed.
+        _destination = _destinations.Count > 0 ? _destinations[0] : (Vector3?)null;
+
         this.DrawDebugLines();
 
-        // _destination is never assigned here, so only targets reached through it are taken off
-        // the list.
         if (this.CheckDestinationReached(gameObject.transform.position, DestinationReachApproximation, _destination))
         {
             _destinations.Remove(_destination.Value);
@@ -57,8 +58,6 @@ public class StaffPathfinding : MonoBehaviour
         // Destination
         if (!HasDestination)
             return;
-        // HasDestination is also true with list entries alone, and _destination.Value throws while
-        // it is null.
         ExtendedDebug.VerticalLine(Color.yellow, _destination.Value, 100, 10f);
     }
 
