@@ -203,7 +203,7 @@ public static class Scenes
         var tractor = Make("Tractor", Prefabs);
         tractor.AddComponent<Vehicle>().MachineTag = "tractor";
         tractor.AddComponent<BoxCollider>().size = new Vector3(2, 2, 4);
-        tractor.AddComponent<MeshRenderer>();
+        tractor.AddComponent<MeshRenderer>().sharedMaterial = NewMaterial("Paint");
         Make("StaffSocketSitting", tractor.transform, new Vector3(0, 1.2f, 0));
         Make("StaffSocketStanding", tractor.transform, new Vector3(1.2f, 0, 0));
         GameManager.Machines.Add(tractor.GetComponent<Vehicle>());
