@@ -170,6 +170,41 @@ public static class Scenes
         return building;
     }
 
+    /// <summary>
+    /// The feed's transport tool, held in both hands by its handles, with a harvest box.
+    /// </summary>
+    public static TransportTool MakeTransportTool()
+    {
+        var box = Make("kistenwithcover", Prefabs);
+        var tool = box.AddComponent<TransportTool>();
+        tool.Tag = "kistenwithcover";
+        tool.Handling = Tool.HandlingType.BothHanded;
+        tool.Capacity = 20;
+        box.AddComponent<InteractionObject>();
+        box.AddComponent<MeshRenderer>();
+        Make("handleL", box.transform, new Vector3(-0.3f, 0, 0));
+        Make("handleR", box.transform, new Vector3(0.3f, 0, 0));
+        Make("HarvestBox", box.transform, new Vector3(0, 0.1f, 0)).AddComponent<MeshRenderer>();
+        GameManager.Tools.Add(tool);
+        return tool;
+    }
+
+    /// <summary>
+    /// A tractor with a seat and a place to stand.
+    /// </summary>
+    public static Vehicle MakeTractor()
+    {
+        var tractor = Make("Tractor", Prefabs);
+        var vehicle = tractor.AddComponent<Vehicle>();
+        vehicle.MachineTag = "tractor";
+        tractor.AddComponent<BoxCollider>().size = new Vector3(2, 2, 4);
+        tractor.AddComponent<MeshRenderer>().sharedMaterial = NewMaterial("Paint");
+        Make("StaffSocketSitting", tractor.transform, new Vector3(0, 1.2f, 0));
+        Make("StaffSocketStanding", tractor.transform, new Vector3(1.2f, 0, 0));
+        GameManager.Machines.Add(vehicle);
+        return vehicle;
+    }
+
     public static Farm BuildFarm()
     {
         Clear();
@@ -188,25 +223,8 @@ public static class Scenes
         seed.Plant.GrowingTime = 90;
         NewResource<ProductionResource>("Flour", ResourceType.Creals, 8f).BaseResource = wheat;
 
-        var box = Make("kistenwithcover", Prefabs);
-        var tool = box.AddComponent<TransportTool>();
-        tool.Tag = "kistenwithcover";
-        tool.Handling = Tool.HandlingType.BothHanded;
-        tool.Capacity = 20;
-        box.AddComponent<InteractionObject>();
-        box.AddComponent<MeshRenderer>();
-        Make("handleL", box.transform, new Vector3(-0.3f, 0, 0));
-        Make("handleR", box.transform, new Vector3(0.3f, 0, 0));
-        Make("HarvestBox", box.transform, new Vector3(0, 0.1f, 0)).AddComponent<MeshRenderer>();
-        GameManager.Tools.Add(tool);
-
-        var tractor = Make("Tractor", Prefabs);
-        tractor.AddComponent<Vehicle>().MachineTag = "tractor";
-        tractor.AddComponent<BoxCollider>().size = new Vector3(2, 2, 4);
-        tractor.AddComponent<MeshRenderer>().sharedMaterial = NewMaterial("Paint");
-        Make("StaffSocketSitting", tractor.transform, new Vector3(0, 1.2f, 0));
-        Make("StaffSocketStanding", tractor.transform, new Vector3(1.2f, 0, 0));
-        GameManager.Machines.Add(tractor.GetComponent<Vehicle>());
+        MakeTransportTool();
+        MakeTractor();
 
         var brick = Make("Bricks", Prefabs);
         brick.AddComponent<ConstructionMaterial>();
