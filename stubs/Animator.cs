@@ -1,22 +1,20 @@
-// Stand-in for the Unity engine (UnityEngine): Animator with parameters, layer weights and a state
-// machine driven by the int parameter "State"; the controller is described by the host
-// (RuntimeAnimatorController.States / Behaviours), as there are no animation assets.
-using System;
+// Stand-in for UnityEngine's Animator: a state machine driven by the int parameter "State", over
+// states the host describes (there are no animation assets).
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
     public enum AnimatorCullingMode { AlwaysAnimate, CullUpdateTransforms, CullCompletely }
 
-    /// <summary>Host API: one state of a controller.</summary>
+    // Host API: one state of a controller.
     public class AnimatorControllerState
     {
         public string Name;
-        public int Value;    // the value of the int parameter "State" that selects this state
-        public float Length; // > 0: one-shot, returns to States[0] after Length seconds of animator time; 0: loops
+        public int Value;    // the value of the "State" parameter that selects this state
+        public float Length; // > 0: one-shot, back to States[0] after Length seconds; 0: loops
     }
 
-    /// <summary>Host API: the states (States[0] is the default) and the behaviour templates.</summary>
+    // Host API: the states (States[0] is the default) and the behaviour templates.
     public class RuntimeAnimatorController : Object
     {
         public List<AnimatorControllerState> States = new List<AnimatorControllerState>();
@@ -29,35 +27,23 @@ namespace UnityEngine
         public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
     }
 
-    public struct AnimatorStateInfo
-    {
-        internal string name;
-        public int fullPathHash { get; internal set; }
-        public int shortNameHash { get; internal set; }
-        public float normalizedTime { get; internal set; }
-        public float length { get; internal set; }
-        public bool loop { get; internal set; }
-        public bool IsName(string name) => name == this.name || name == "Base Layer." + this.name;
-    }
+    public struct AnimatorStateInfo { public int fullPathHash { get; internal set; } }
 
-    /// <summary>
-    /// Ticked by EngineLoop.Step once a frame after the coroutines and before LateUpdate, while
-    /// enabled on an active object: time in the state advances by deltaTime * speed; a finished
-    /// one-shot returns to States[0], otherwise the "State" parameter selects the state. A move calls
-    /// OnStateEnter (new state's info; the current state is still the old one), switches, then calls
-    /// OnStateExit (old state's info). At most one move a frame.
-    /// </summary>
+    // Ticked by EngineLoop.Step after the coroutines, while enabled on an active object: state time
+    // advances by deltaTime * speed; a finished one-shot returns to States[0], else "State" selects
+    // the state. A move calls OnStateEnter (new state's info, the old state still current), switches,
+    // then calls OnStateExit (old state's info). At most one move a frame.
     public sealed class Animator : Behaviour
     {
         [SerializeField] RuntimeAnimatorController m_Controller;
         public float speed = 1f;
         public AnimatorCullingMode cullingMode = AnimatorCullingMode.AlwaysAnimate;
 
-        [NonSerialized] readonly Dictionary<string, object> _parameters = new Dictionary<string, object>();
-        [NonSerialized] readonly Dictionary<int, float> _layerWeights = new Dictionary<int, float>();
-        [NonSerialized] List<StateMachineBehaviour> _behaviours;
-        [NonSerialized] AnimatorControllerState _current;
-        [NonSerialized] float _stateTime;
+        readonly Dictionary<string, object> _parameters = new Dictionary<string, object>();
+        readonly Dictionary<int, float> _layerWeights = new Dictionary<int, float>();
+        List<StateMachineBehaviour> _behaviours;
+        AnimatorControllerState _current;
+        float _stateTime;
 
         public RuntimeAnimatorController runtimeAnimatorController
         {
@@ -91,20 +77,13 @@ namespace UnityEngine
         public T GetBehaviour<T>() where T : StateMachineBehaviour
         {
             EnsureController();
-            if (_behaviours != null)
-                foreach (var b in _behaviours)
-                    if (b is T t) return t;
-            return null;
+            return _behaviours?.Find(b => b is T) as T;
         }
 
         public void SetInteger(string name, int value) => _parameters[name] = value;
-        public int GetInteger(string name) => _parameters.TryGetValue(name, out var v) && v is int i ? i : 0;
+        public int GetInteger(string name) => _parameters.TryGetValue(name, out var value) && value is int i ? i : 0;
         public void SetFloat(string name, float value) => _parameters[name] = value;
-        public float GetFloat(string name) => _parameters.TryGetValue(name, out var v) && v is float f ? f : 0f;
-        public void SetBool(string name, bool value) => _parameters[name] = value;
-        public bool GetBool(string name) => _parameters.TryGetValue(name, out var v) && v is bool b && b;
         public void SetTrigger(string name) => _parameters[name] = true;
-        public void ResetTrigger(string name) => _parameters[name] = false;
 
         // The base layer always weighs 1.
         public void SetLayerWeight(int layerIndex, float weight) { if (layerIndex != 0) _layerWeights[layerIndex] = weight; }
@@ -114,23 +93,11 @@ namespace UnityEngine
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
         {
             EnsureController();
-            return Info(_current, _stateTime);
+            return Info(_current);
         }
 
-        AnimatorStateInfo Info(AnimatorControllerState state, float time)
-        {
-            if (state == null) return new AnimatorStateInfo();
-            float length = state.Length > 0 ? state.Length : 1f;
-            return new AnimatorStateInfo
-            {
-                name = state.Name,
-                fullPathHash = StringToHash("Base Layer." + state.Name),
-                shortNameHash = StringToHash(state.Name),
-                normalizedTime = time / length,
-                length = length,
-                loop = state.Length <= 0,
-            };
-        }
+        static AnimatorStateInfo Info(AnimatorControllerState state) =>
+            new AnimatorStateInfo { fullPathHash = state == null ? 0 : StringToHash("Base Layer." + state.Name) };
 
         internal void Tick(float deltaTime)
         {
@@ -141,15 +108,10 @@ namespace UnityEngine
             if (_current.Length > 0 && _stateTime >= _current.Length - 1e-5f) target = m_Controller.States[0];
             else if (_parameters.TryGetValue("State", out var v) && v is int value && value != _current.Value)
                 target = m_Controller.States.Find(s => s.Value == value);
-            if (target != null) Move(target);
-        }
-
-        void Move(AnimatorControllerState target)
-        {
-            var oldInfo = Info(_current, _stateTime);
-            var newInfo = Info(target, 0f);
+            if (target == null) return;
+            var oldInfo = Info(_current);
             var behaviours = _behaviours.ToArray();
-            foreach (var b in behaviours) b.OnStateEnter(this, newInfo, 0);
+            foreach (var b in behaviours) b.OnStateEnter(this, Info(target), 0);
             _current = target;
             _stateTime = 0f;
             foreach (var b in behaviours) b.OnStateExit(this, oldInfo, 0);
@@ -158,12 +120,9 @@ namespace UnityEngine
         // Deterministic name hash (FNV-1a, 32 bits).
         public static int StringToHash(string name)
         {
-            unchecked
-            {
-                uint hash = 2166136261;
-                foreach (char c in name) { hash ^= c; hash *= 16777619; }
-                return (int)hash;
-            }
+            uint hash = 2166136261;
+            foreach (char c in name) unchecked { hash = (hash ^ c) * 16777619; }
+            return unchecked((int)hash);
         }
     }
 }

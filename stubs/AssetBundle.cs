@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): AssetBundle. The stand-in's bundle is a JSON file:
+// Stand-in for UnityEngine.AssetBundle. A bundle here is a JSON file:
 // { "materials": [ { "name": "M", "color": [r, g, b, a] } ],
 //   "objects": [ { "name": "N", "active": true, "position": [x, y, z],
 //                  "components": [ { "type": "TypeName", "fields": { "Field": value } } ],
@@ -49,12 +49,7 @@ namespace UnityEngine
                 EngineLoop.suppressActivation++;
                 try
                 {
-                    foreach (var o in objects.EnumerateArray())
-                    {
-                        var go = bundle.Build(o, null, pending);
-                        go.isAsset = true; // a prefab: not in the scene, so no Awake until instantiated
-                        bundle._assets.Add(go);
-                    }
+                    foreach (var o in objects.EnumerateArray()) bundle._assets.Add(bundle.Build(o, null, pending));
                     foreach (var (component, fields) in pending) bundle.SetFields(component, fields);
                 }
                 finally { EngineLoop.suppressActivation--; }
@@ -66,7 +61,7 @@ namespace UnityEngine
         {
             var go = new GameObject(o.GetProperty("name").GetString());
             if (parent != null) go.transform.SetParentRaw(parent);
-            else go.isAsset = true;
+            else go.isAsset = true; // a prefab: not in the scene, so no Awake until instantiated
             if (o.TryGetProperty("active", out var active)) go.m_Active = active.GetBoolean();
             if (o.TryGetProperty("position", out var position)) go.transform.localPosition = (Vector3)Convert(position, typeof(Vector3));
             if (!_objects.ContainsKey(go.name)) _objects[go.name] = go;
@@ -76,7 +71,7 @@ namespace UnityEngine
                     string typeName = c.GetProperty("type").GetString();
                     var type = FindType(typeName);
                     if (type == null) { Debug.LogWarning("AssetBundle: unknown component type " + typeName); continue; }
-                    var component = go.GetComponent(type) is Transform t && type == typeof(Transform) ? t : go.AddComponent(type);
+                    var component = type == typeof(Transform) ? go.transform : go.AddComponent(type);
                     if (c.TryGetProperty("fields", out var fields)) pending.Add((component, fields));
                 }
             if (o.TryGetProperty("children", out var children))
@@ -105,7 +100,7 @@ namespace UnityEngine
             {
                 FieldInfo field = null;
                 for (Type t = target.GetType(); t != null && field == null; t = t.BaseType)
-                    field = t.GetField(p.Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+                    field = t.GetField(p.Name, EngineLoop.Declared);
                 if (field == null) { Debug.LogWarning("AssetBundle: " + target.GetType().Name + " has no field " + p.Name); continue; }
                 field.SetValue(target, Convert(p.Value, field.FieldType));
             }
@@ -164,12 +159,5 @@ namespace UnityEngine
 
         // The top-level GameObjects and the materials.
         public Object[] LoadAllAssets() => _assets.ToArray();
-
-        public void Unload(bool unloadAllLoadedObjects)
-        {
-            if (unloadAllLoadedObjects)
-                foreach (var a in _assets) Hierarchy.DestroyNow(a);
-            Hierarchy.DestroyNow(this);
-        }
     }
 }

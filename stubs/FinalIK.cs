@@ -1,5 +1,4 @@
-// Stand-in for the Final IK store package (RootMotion.FinalIK): the components and solver settings
-// the game touches, as plain values; no inverse kinematics is solved.
+// Stand-in for the Final IK package (RootMotion.FinalIK): settings as plain values; no IK is solved.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -9,17 +8,10 @@ namespace RootMotion.FinalIK
     public enum FullBodyBipedEffector { Body, LeftShoulder, RightShoulder, LeftThigh, RightThigh, LeftHand, RightHand, LeftFoot, RightFoot }
 
     [Serializable]
-    public class IKMappingSpine
-    {
-        public float twistWeight = 1f;
-    }
+    public class IKMappingSpine { public float twistWeight = 1f; }
 
     [Serializable]
-    public class FBIKChain
-    {
-        public float reach = 0.1f;
-        public float pull = 1f;
-    }
+    public class FBIKChain { public float reach = 0.1f; }
 
     [Serializable]
     public class IKSolverFullBodyBiped
@@ -34,14 +26,7 @@ namespace RootMotion.FinalIK
         public FBIKChain rightArmChain = new FBIKChain();
         public FBIKChain leftLegChain = new FBIKChain();
         public FBIKChain rightLegChain = new FBIKChain();
-        [NonSerialized] public Transform root;
-        [NonSerialized] public bool initiated;
-
-        public void Initiate(Transform root)
-        {
-            this.root = root;
-            initiated = true;
-        }
+        public void Initiate(Transform root) { }
     }
 
     public class FullBodyBipedIK : MonoBehaviour
@@ -50,10 +35,7 @@ namespace RootMotion.FinalIK
         public bool fixTransforms = true;
     }
 
-    public class GrounderFBBIK : MonoBehaviour
-    {
-        public float weight = 1f;
-    }
+    public class GrounderFBBIK : MonoBehaviour { public float weight = 1f; }
 
     public class InteractionObject : MonoBehaviour { }
 
@@ -63,7 +45,7 @@ namespace RootMotion.FinalIK
         public float speed = 1f;
         public FullBodyBipedIK ik;
         public Collider characterCollider;
-        [NonSerialized] readonly Dictionary<FullBodyBipedEffector, InteractionObject> _interactions =
+        readonly Dictionary<FullBodyBipedEffector, InteractionObject> _interactions =
             new Dictionary<FullBodyBipedEffector, InteractionObject>();
 
         public bool StartInteraction(FullBodyBipedEffector effector, InteractionObject interactionObject, bool interrupt)

@@ -1,5 +1,5 @@
-// Stand-in for the I2 Localization store package (I2.Loc): term lookup from the terms file
-// <Application.dataPath>/Resources/I2Languages.csv (header row with "Key" and "English" columns).
+// Stand-in for the I2 Localization package (I2.Loc): terms from <Application.dataPath>/Resources/
+// I2Languages.csv (header row with "Key" and "English" columns).
 using System.Collections.Generic;
 using System.IO;
 using System.Text;
@@ -10,21 +10,18 @@ namespace I2.Loc
     public static class LocalizationManager
     {
         static Dictionary<string, string> _terms;
-        static string _loadedFrom;
-
-        public static string CurrentLanguage = "English";
+        static string _path;
 
         // An unknown term (or a missing terms file) gives null.
         public static string GetTermTranslation(string Term)
         {
-            string file = Path.Combine(Application.dataPath, "Resources", "I2Languages.csv");
-            if (_terms == null || _loadedFrom != file) Load(file);
+            var path = Path.Combine(Application.dataPath, "Resources", "I2Languages.csv");
+            if (_terms == null || path != _path) Load(_path = path);
             return Term != null && _terms.TryGetValue(Term, out var text) ? text : null;
         }
 
         static void Load(string file)
         {
-            _loadedFrom = file;
             _terms = new Dictionary<string, string>();
             if (!File.Exists(file)) return;
             var rows = ParseCsv(File.ReadAllText(file));

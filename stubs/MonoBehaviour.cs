@@ -1,5 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): Behaviour, MonoBehaviour, coroutines and yield
-// instructions, Time, and the frame loop (EngineLoop, host API only: Unity has no such class).
+// Stand-in for UnityEngine's Behaviour, MonoBehaviour, coroutines and Time, plus the host's frame loop.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -10,22 +9,19 @@ namespace UnityEngine
     public class Behaviour : Component
     {
         [SerializeField] internal bool m_Enabled = true;
-        [NonSerialized] internal bool enableCalled;
-        [NonSerialized] internal bool started;
+        internal bool enableCalled; // true once OnEnable has run and until OnDisable runs
+        internal bool started;
 
         public bool enabled
         {
             get { return m_Enabled; }
             set { if (m_Enabled == value) return; m_Enabled = value; Hierarchy.SyncComponent(this); }
         }
-
-        // True once OnEnable has run and until OnDisable runs.
-        public bool isActiveAndEnabled => enableCalled;
     }
 
     public class MonoBehaviour : Behaviour
     {
-        [NonSerialized] internal readonly List<Coroutine> coroutines = new List<Coroutine>();
+        internal readonly List<Coroutine> coroutines = new List<Coroutine>();
 
         public Coroutine StartCoroutine(IEnumerator routine)
         {
@@ -42,23 +38,9 @@ namespace UnityEngine
             return co;
         }
 
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null && routine.owner == this) routine.Stop();
-        }
+        public void StopCoroutine(Coroutine routine) { if (routine != null && routine.owner == this) routine.Stop(); }
 
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (var co in coroutines.ToArray())
-                if (co.Runs(routine)) co.Stop();
-        }
-
-        public void StopAllCoroutines()
-        {
-            foreach (var co in coroutines.ToArray()) co.Stop();
-        }
-
-        public static void print(object message) => Debug.Log(message);
+        public void StopAllCoroutines() { foreach (var co in coroutines.ToArray()) co.Stop(); }
     }
 
     public class YieldInstruction { }
@@ -99,16 +81,13 @@ namespace UnityEngine
         internal readonly MonoBehaviour owner;
         readonly Stack<IEnumerator> _stack = new Stack<IEnumerator>();
         internal bool IsDone { get; private set; }
-        int _resumeFrame;          // resumes at the coroutine phase of this frame or later
-        double _resumeTime;        // WaitForSeconds: and when Time.time has reached this
-        bool _endOfFrame;          // WaitForEndOfFrame: resumes in the end-of-frame phase instead
-        Coroutine _awaited;        // waits until that one has finished
-
         readonly List<Coroutine> _waiters = new List<Coroutine>();
+        int _resumeFrame;   // resumes at the coroutine phase of this frame or later
+        double _resumeTime; // WaitForSeconds: and when Time.time has reached this
+        bool _endOfFrame;   // WaitForEndOfFrame: resumes in the end-of-frame phase instead
+        Coroutine _awaited; // waits until that one has finished
 
         internal Coroutine(MonoBehaviour owner, IEnumerator routine) { this.owner = owner; _stack.Push(routine); }
-
-        internal bool Runs(IEnumerator routine) => _stack.Contains(routine);
 
         internal void Stop()
         {
@@ -163,15 +142,11 @@ namespace UnityEngine
     {
         public static float time => (float)EngineLoop.timeD;
         public static float deltaTime => EngineLoop.DeltaTime;
-        public static float timeScale = 1f;
-        public static int frameCount => EngineLoop.FrameCount;
     }
 
-    /// <summary>
-    /// The frame loop: host API for the console program and tests, not part of Unity.
-    /// One Step: Time.time += DeltaTime; Start for scripts not yet started; Update; coroutines;
-    /// animators; LateUpdate; WaitForEndOfFrame coroutines; pending destroys.
-    /// </summary>
+    // The frame loop: host API for the console program and tests, not part of Unity. One Step:
+    // Time.time += DeltaTime; Start for scripts not yet started; Update; coroutines; animators;
+    // LateUpdate; WaitForEndOfFrame coroutines; pending destroys.
     public static class EngineLoop
     {
         public static float DeltaTime = 0.1f;
@@ -185,6 +160,7 @@ namespace UnityEngine
         internal static readonly List<Behaviour> behaviours = new List<Behaviour>();
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         internal static readonly List<(Object obj, double time)> pendingDestroys = new List<(Object, double)>();
+        internal const BindingFlags Declared = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
         public static void Step()
         {
@@ -283,8 +259,7 @@ namespace UnityEngine
             if (_messages.TryGetValue((type, message), out var found)) return found;
             for (Type t = type; t != null && t != typeof(Object); t = t.BaseType)
             {
-                found = t.GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly,
-                    null, Type.EmptyTypes, null);
+                found = t.GetMethod(message, Declared, null, Type.EmptyTypes, null);
                 if (found != null) break;
             }
             _messages[(type, message)] = found;

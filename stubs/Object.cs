@@ -1,6 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): the base Object with Unity's null rule, Instantiate
-// (clones a GameObject hierarchy following Unity's serialization rules), Destroy, FindObjectsOfType,
-// ScriptableObject and the serialization/inspector attributes.
+// Stand-in for UnityEngine.Object (null rule, Instantiate, Destroy, Find), ScriptableObject and attributes.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -11,16 +9,14 @@ namespace UnityEngine
     public class Object
     {
         static int _nextInstanceId;
-
-        [NonSerialized] internal string m_Name = "";
-        [NonSerialized] internal bool destroyed;
-        [NonSerialized] readonly int _instanceId = ++_nextInstanceId;
+        internal string m_Name = "";
+        internal bool destroyed;
+        readonly int _instanceId = ++_nextInstanceId;
 
         public string name { get { return GetName(); } set { SetName(value); } }
         internal virtual string GetName() => m_Name;
         internal virtual void SetName(string value) { m_Name = value; }
 
-        public int GetInstanceID() => _instanceId;
         public override string ToString() => IsNull(this) ? "null" : name;
 
         // Unity's null rule: a destroyed object compares equal to null and is false as a bool.
@@ -39,23 +35,14 @@ namespace UnityEngine
         public override bool Equals(object other) => other is Object o ? this == o : other == null && IsNull(this);
         public override int GetHashCode() => _instanceId;
 
-        // ---- Instantiate ----
-
         public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, false, null);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent, true, null);
-        public static T Instantiate<T>(T original, Transform parent, bool instantiateInWorldSpace) where T : Object =>
-            (T)Clone(original, parent, true, null, instantiateInWorldSpace);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
             (T)Clone(original, null, false, (position, rotation));
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object =>
             (T)Clone(original, parent, true, (position, rotation));
-        public static Object Instantiate(Object original) => Clone(original, null, false, null);
-        public static Object Instantiate(Object original, Transform parent) => Clone(original, parent, true, null);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Clone(original, null, false, (position, rotation));
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) =>
-            Clone(original, parent, true, (position, rotation));
 
-        static Object Clone(Object original, Transform parent, bool hasParent, (Vector3, Quaternion)? pose, bool worldStays = false)
+        static Object Clone(Object original, Transform parent, bool hasParent, (Vector3, Quaternion)? pose)
         {
             if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject source = original as GameObject ?? (original as Component)?.gameObject;
@@ -72,7 +59,7 @@ namespace UnityEngine
                         CopySerializedFields(pair.Key, pair.Value, map, 0);
                 clone.name = source.name + "(Clone)";
                 Transform t = clone.transform, s = source.transform;
-                if (hasParent && parent != null) t.SetParent(parent, worldStays);
+                if (parent != null) t.SetParent(parent, false);
                 if (pose.HasValue) { t.position = pose.Value.Item1; t.rotation = pose.Value.Item2; }
                 else if (!hasParent) { t.position = s.position; t.rotation = s.rotation; }
             }
@@ -114,13 +101,13 @@ namespace UnityEngine
         {
             for (Type t = source.GetType(); t != null && t != typeof(Object) && t != typeof(object); t = t.BaseType)
             {
-                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                foreach (var f in t.GetFields(EngineLoop.Declared))
                     if (IsSerializedField(f))
                         f.SetValue(target, CopyValue(f.GetValue(source), map, depth));
             }
         }
 
-        internal static bool IsSerializedField(FieldInfo f) =>
+        static bool IsSerializedField(FieldInfo f) =>
             !f.IsStatic && !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false)
             && (f.IsPublic || f.IsDefined(typeof(SerializeField), true))
             && IsSerializableType(f.FieldType);
@@ -158,31 +145,22 @@ namespace UnityEngine
             return copy;
         }
 
-        // ---- Destroy ----
-
         // Takes effect at the end of the current frame (or of the next one when called between frames).
-        public static void Destroy(Object obj) => Destroy(obj, 0f);
-        public static void Destroy(Object obj, float t)
+        public static void Destroy(Object obj)
         {
-            if (IsNull(obj)) return;
-            EngineLoop.pendingDestroys.Add((obj, EngineLoop.timeD + t));
+            if (!IsNull(obj)) EngineLoop.pendingDestroys.Add((obj, EngineLoop.timeD));
         }
 
-        public static void DestroyImmediate(Object obj) => DestroyImmediate(obj, false);
+        public static void DestroyImmediate(Object obj) => Hierarchy.DestroyNow(obj);
         public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) => Hierarchy.DestroyNow(obj);
 
-        // Scenes are only unloaded by EngineLoop.Reset, which destroys everything, so this does nothing.
-        public static void DontDestroyOnLoad(Object target) { }
-
-        // ---- Find ----
-
-        public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType<T>(false);
-        public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object
+        // Active objects of the scene only.
+        public static T[] FindObjectsOfType<T>() where T : Object
         {
             var result = new List<T>();
             foreach (var go in EngineLoop.objects.ToArray())
             {
-                if (go.destroyed || go.IsAsset || (!includeInactive && !go.IsLive)) continue;
+                if (!go.IsLive) continue;
                 if (go is T g) result.Add(g);
                 foreach (var c in go.components)
                     if (c is T tc && !c.destroyed) result.Add(tc);
@@ -192,19 +170,16 @@ namespace UnityEngine
 
         public static T FindObjectOfType<T>() where T : Object
         {
-            var all = FindObjectsOfType<T>(false);
+            var all = FindObjectsOfType<T>();
             return all.Length > 0 ? all[0] : null;
         }
-
     }
 
     public class ScriptableObject : Object
     {
-        public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
-
-        public static ScriptableObject CreateInstance(Type type)
+        public static T CreateInstance<T>() where T : ScriptableObject
         {
-            var so = (ScriptableObject)Activator.CreateInstance(type, true);
+            var so = (T)Activator.CreateInstance(typeof(T), true);
             so.RunCreateMessages();
             return so;
         }
@@ -220,42 +195,15 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)]
     public sealed class SerializeField : Attribute { }
 
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class HideInInspector : Attribute { }
-
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-    public sealed class HeaderAttribute : Attribute
-    {
-        public readonly string header;
-        public HeaderAttribute(string header) { this.header = header; }
-    }
+    public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
 
     [AttributeUsage(AttributeTargets.Field)]
-    public sealed class TooltipAttribute : Attribute
-    {
-        public readonly string tooltip;
-        public TooltipAttribute(string tooltip) { this.tooltip = tooltip; }
-    }
+    public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
 
     [AttributeUsage(AttributeTargets.Field)]
-    public sealed class RangeAttribute : Attribute
-    {
-        public readonly float min, max;
-        public RangeAttribute(float min, float max) { this.min = min; this.max = max; }
-    }
+    public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
 
     [AttributeUsage(AttributeTargets.Class)]
-    public sealed class CreateAssetMenuAttribute : Attribute
-    {
-        public string menuName { get; set; }
-        public string fileName { get; set; }
-        public int order { get; set; }
-    }
-
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-    public sealed class RequireComponent : Attribute
-    {
-        public readonly Type m_Type0;
-        public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-    }
+    public sealed class CreateAssetMenuAttribute : Attribute { public string menuName { get; set; } }
 }

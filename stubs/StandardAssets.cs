@@ -1,6 +1,5 @@
-// Stand-in for Unity's Standard Assets (UnityStandardAssets): the water and image-effect components
-// with their settings; nothing is rendered. The enums are in the global namespace so that scripts
-// name them bare.
+// Stand-in for Unity's Standard Assets: water and image effects, settings only. The enums are
+// global because the scripts name them bare.
 using UnityEngine;
 
 public enum WaterMode { None, Simple, Reflective, Refractive }
@@ -9,18 +8,12 @@ public enum AntialiasingMode { None, SSAA, DLAA, FXAA1PresetA, FXAA1PresetB, FXA
 
 namespace UnityStandardAssets.Water
 {
-    public class Water : MonoBehaviour
-    {
-        public WaterMode waterMode = WaterMode.Refractive;
-    }
+    public class Water : MonoBehaviour { public WaterMode waterMode = WaterMode.Refractive; }
 }
 
 namespace UnityStandardAssets.ImageEffects
 {
-    public class Antialiasing : MonoBehaviour
-    {
-        public AntialiasingMode mode = AntialiasingMode.FXAA3Console;
-    }
+    public class Antialiasing : MonoBehaviour { public AntialiasingMode mode = AntialiasingMode.FXAA3Console; }
 
     public class ScreenSpaceAmbientOcclusion : MonoBehaviour { }
 }
