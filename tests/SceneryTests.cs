@@ -27,6 +27,10 @@ public class SceneryTests
         Assert.False(camera.GetComponent<ScreenSpaceAmbientOcclusion>().enabled);
         Assert.Equal(1, QualitySettings.GetQualityLevel());
         Assert.True(Object.FindObjectOfType<Water>() == null);
+
+        farm.Quality.Antialiasing = AntialiasingMode.FXAA3Console;
+        farm.Quality.Refresh();
+        Assert.True(camera.GetComponent<Antialiasing>().enabled);
     }
 
     [Fact]

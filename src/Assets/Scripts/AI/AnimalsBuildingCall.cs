@@ -49,17 +49,19 @@ namespace Assets.Scripts.AI
         protected abstract void OnFinishAllAnimals();
 
         /// <summary>
-        /// The worker fetches what it can carry of the first reservation not all taken; with
-        /// setTool it takes the resource's transport tool in hand.
+        /// The worker walks to the warehouse of the first reservation not all taken and, once inside,
+        /// fetches what it can carry of the first one there still open; with setTool it takes the
+        /// resource's transport tool in hand.
         /// </summary>
         public IEnumerator GetResource(Staff staff, bool setTool)
         {
-            var reserved = ReservedResources.FirstOrDefault(item => !item.IsAllTaken);
-            if (reserved == null)
+            var warehouse = ReservedResources.FirstOrDefault(item => !item.IsAllTaken)?.Building;
+            if (warehouse == null)
                 yield break;
 
-            yield return staff.EnterBuildingCoroutine(reserved.Building);
-            var taken = reserved.TakeReserved(staff.StoredResources.FreeCapacity);
+            yield return staff.EnterBuildingCoroutine(warehouse);
+            var reserved = ReservedResources.FirstOrDefault(item => !item.IsAllTaken && item.Building == warehouse);
+            var taken = reserved?.TakeReserved(staff.StoredResources.FreeCapacity);
             if (taken != null)
             {
                 staff.StoredResources.Add(taken);

@@ -35,6 +35,7 @@ namespace Assets.Scripts.Models
 				antialiasing.enabled = false;
 			} else
 			{
+				antialiasing.enabled = true;
 				antialiasing.mode = Antialiasing;
 			}
 
