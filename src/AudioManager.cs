@@ -3,18 +3,16 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Keeps the game's audio sources at the set volume and loads sound clips from
+/// Gives each registered audio source the set volume and loads sound clips from
 /// StreamingAssets/Sounds.
 /// </summary>
 public class AudioManager : UnitySingleton<AudioManager>
 {
     public float Volume = 1f;
-    private readonly List<AudioSource> _sources = new List<AudioSource>();
     private readonly Dictionary<string, AudioClip> _clips = new Dictionary<string, AudioClip>();
 
     public void RegisterAudioSource(AudioSource audioSource, float volume)
     {
-        _sources.Add(audioSource);
         audioSource.volume = volume * Volume;
     }
 

@@ -8,15 +8,8 @@ using UnityEngine;
 /// </summary>
 public class SeedlingsBox : MonoBehaviour
 {
-    public TransportTool Tool { get; private set; }
-
     public static List<SeedlingsBox> CreateAll(TransportTool tool)
     {
-        return tool.gameObject.FindChildrenWithNameContains(false, true, "seedlingsbox").Select(item =>
-        {
-            var box = item.AddComponent<SeedlingsBox>();
-            box.Tool = tool;
-            return box;
-        }).ToList();
+        return tool.gameObject.FindChildrenWithNameContains(false, true, "seedlingsbox").Select(item => item.AddComponent<SeedlingsBox>()).ToList();
     }
 }

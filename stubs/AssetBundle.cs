@@ -1,6 +1,6 @@
 // Stand-in for UnityEngine.AssetBundle. A bundle here is a JSON file:
 // { "materials": [ { "name": "M", "color": [r, g, b, a] } ],
-//   "objects": [ { "name": "N", "active": true, "position": [x, y, z],
+//   "objects": [ { "name": "N", "position": [x, y, z],
 //                  "components": [ { "type": "TypeName", "fields": { "Field": value } } ],
 //                  "children": [ ...objects... ] } ] }
 // Field values: numbers, strings, bools, enums by name, vectors/colours as arrays, arrays and lists;
@@ -62,7 +62,6 @@ namespace UnityEngine
             var go = new GameObject(o.GetProperty("name").GetString());
             if (parent != null) go.transform.SetParentRaw(parent);
             else go.isAsset = true; // a prefab: not in the scene, so no Awake until instantiated
-            if (o.TryGetProperty("active", out var active)) go.m_Active = active.GetBoolean();
             if (o.TryGetProperty("position", out var position)) go.transform.localPosition = (Vector3)Convert(position, typeof(Vector3));
             if (!_objects.ContainsKey(go.name)) _objects[go.name] = go;
             if (o.TryGetProperty("components", out var components))

@@ -69,8 +69,8 @@ namespace UnityEngine
 
     public class SkinnedMeshRenderer : Renderer
     {
-        // Takes a snapshot of the posed mesh: here only counted on the target mesh.
-        public void BakeMesh(Mesh mesh) => (mesh ?? throw new ArgumentNullException(nameof(mesh))).bakeCount++;
+        // Takes a snapshot of the posed mesh: there is no posed mesh here, so only a missing target fails.
+        public void BakeMesh(Mesh mesh) { if (mesh == null) throw new ArgumentNullException(nameof(mesh)); }
     }
 
     public sealed class MeshFilter : Component
@@ -91,10 +91,7 @@ namespace UnityEngine
         }
     }
 
-    public sealed class Mesh : Object
-    {
-        public int bakeCount; // how many times SkinnedMeshRenderer.BakeMesh filled this mesh
-    }
+    public sealed class Mesh : Object { }
 
     public class Shader : Object { }
     public sealed class Sprite : Object { }
@@ -142,7 +139,7 @@ namespace UnityEngine
 
     public class WheelCollider : Collider { }
 
-    public enum AudioRolloffMode { Logarithmic, Linear, Custom }
+    public enum AudioRolloffMode { Logarithmic }
 
     public sealed class AudioClip : Object { }
 

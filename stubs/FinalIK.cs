@@ -5,7 +5,7 @@ using UnityEngine;
 
 namespace RootMotion.FinalIK
 {
-    public enum FullBodyBipedEffector { Body, LeftShoulder, RightShoulder, LeftThigh, RightThigh, LeftHand, RightHand, LeftFoot, RightFoot }
+    public enum FullBodyBipedEffector { LeftHand, RightHand }
 
     [Serializable]
     public class IKMappingSpine { public float twistWeight = 1f; }

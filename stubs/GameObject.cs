@@ -102,9 +102,6 @@ namespace UnityEngine
                         if (c is T tc) result.Add(tc);
             return result.ToArray();
         }
-
-        // The first active object of the scene with that name.
-        public static GameObject Find(string name) => EngineLoop.objects.Find(go => go.IsLive && go.name == name);
     }
 
     public class Component : Object
@@ -138,8 +135,6 @@ namespace UnityEngine
         // null makes the object a root of the scene.
         public void SetParent(Transform parent, bool worldPositionStays)
         {
-            for (Transform t = parent; t != null; t = t._parent)
-                if (t == this) { Debug.LogError("SetParent: a transform cannot be its own ancestor"); return; }
             Vector3 p = position, s = lossyScale;
             Quaternion r = rotation;
             SetParentRaw(parent);
@@ -164,14 +159,8 @@ namespace UnityEngine
 
         public IEnumerator GetEnumerator() => _children.ToArray().GetEnumerator();
 
-        // Direct child by name; "a/b" walks down a path.
-        public Transform Find(string n)
-        {
-            Transform current = this;
-            foreach (var part in n.Split('/'))
-                if ((current = current._children.Find(child => child.name == part)) == null) return null;
-            return current;
-        }
+        // Direct child by name.
+        public Transform Find(string n) => _children.Find(child => child.name == n);
 
         public Vector3 localPosition { get; set; }
         public Quaternion localRotation { get; set; } = Quaternion.identity;

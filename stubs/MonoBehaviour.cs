@@ -83,7 +83,7 @@ namespace UnityEngine
         internal bool IsDone { get; private set; }
         readonly List<Coroutine> _waiters = new List<Coroutine>();
         int _resumeFrame;   // resumes at the coroutine phase of this frame or later
-        double _resumeTime; // WaitForSeconds: and when Time.time has reached this
+        double _resumeTime; // WaitForSeconds: and when the clock has reached this
         bool _endOfFrame;   // WaitForEndOfFrame: resumes in the end-of-frame phase instead
         Coroutine _awaited; // waits until that one has finished
 
@@ -140,12 +140,11 @@ namespace UnityEngine
 
     public static class Time
     {
-        public static float time => (float)EngineLoop.timeD;
         public static float deltaTime => EngineLoop.DeltaTime;
     }
 
     // The frame loop: host API for the console program and tests, not part of Unity. One Step:
-    // Time.time += DeltaTime; Start for scripts not yet started; Update; coroutines; animators;
+    // the clock += DeltaTime; Start for scripts not yet started; Update; coroutines; animators;
     // LateUpdate; WaitForEndOfFrame coroutines; pending destroys.
     public static class EngineLoop
     {
@@ -200,17 +199,6 @@ namespace UnityEngine
         {
             double end = timeD + seconds - 1e-6;
             while (timeD < end) Step();
-        }
-
-        public static bool RunUntil(Func<bool> condition, float maxSeconds)
-        {
-            double end = timeD + maxSeconds - 1e-6;
-            while (!condition())
-            {
-                if (timeD >= end) return false;
-                Step();
-            }
-            return true;
         }
 
         // Unloads the scene: every GameObject is destroyed (OnDisable/OnDestroy run), then the lists

@@ -151,7 +151,6 @@ namespace UnityEngine
             if (!IsNull(obj)) EngineLoop.pendingDestroys.Add((obj, EngineLoop.timeD));
         }
 
-        public static void DestroyImmediate(Object obj) => Hierarchy.DestroyNow(obj);
         public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) => Hierarchy.DestroyNow(obj);
 
         // Active objects of the scene only.

@@ -2,13 +2,13 @@
 // global because the scripts name them bare.
 using UnityEngine;
 
-public enum WaterMode { None, Simple, Reflective, Refractive }
+public enum WaterMode { None, Reflective }
 
-public enum AntialiasingMode { None, SSAA, DLAA, FXAA1PresetA, FXAA1PresetB, FXAA2, FXAA3Console, NFAA }
+public enum AntialiasingMode { None, FXAA3Console }
 
 namespace UnityStandardAssets.Water
 {
-    public class Water : MonoBehaviour { public WaterMode waterMode = WaterMode.Refractive; }
+    public class Water : MonoBehaviour { public WaterMode waterMode = WaterMode.Reflective; }
 }
 
 namespace UnityStandardAssets.ImageEffects

@@ -139,7 +139,6 @@ namespace UnityEngine
     public static class Random
     {
         static System.Random _random = new System.Random();
-        public static void InitState(int seed) { _random = new System.Random(seed); }
         public static float value => (float)_random.NextDouble();
 
         // Either way round: the result lies between the two bounds.
@@ -157,10 +156,6 @@ namespace UnityEngine
         public static void Log(object message) => Console.WriteLine(message);
         public static void LogWarning(object message) => Console.Error.WriteLine("Warning: " + message);
         public static void LogError(object message) => Console.Error.WriteLine("Error: " + message);
-        public static void Log(object message, Object context) => Log(message);
-        public static void LogWarning(object message, Object context) => LogWarning(message);
-        public static void LogError(object message, Object context) => LogError(message);
-        public static void LogException(Exception exception) => Console.Error.WriteLine("Exception: " + exception);
 
         // Only drawn in the editor's scene view, so it does nothing here.
         public static void DrawLine(Vector3 start, Vector3 end, Color color = default, float duration = 0f) { }
