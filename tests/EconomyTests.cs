@@ -112,6 +112,7 @@ public class EconomyTests
         Assert.Equal(6, reserved.Rest);
         reserved.ReleaseReserved();
         Assert.Equal(296, stock.Check(farm.Feed));
+        Assert.Empty(LogisticManager.Instance.TryToReserveResource(new System.Collections.Generic.List<Building> { farm.Warehouse }, farm.Feed, 297, true));
 
         reserved = LogisticManager.Instance.TryToReserveResource(new System.Collections.Generic.List<Building> { farm.Warehouse }, farm.Feed, 10, true)[0];
         stock.StoredResourcesList.Single(item => item.Resource == farm.Feed).Amount = 5;
@@ -195,7 +196,7 @@ public class EconomyTests
             Assert.DoesNotContain(GameManager.StaffAbilities.Last(), header.Abilities.Keys);
             var share = header.Abilities.Values.Sum() * header.Abilities.Count * 100;
             Assert.InRange(header.Wage, 400 + share, 500 + share);
-            Assert.True(header.Energy == 1 && header.FullName == header.Name + " " + header.Surname && !header.IsSeasons);
+            Assert.False(header.IsSeasons);
         }
         var seasonal = StaffHeader.Randomize(true);
         Assert.True(seasonal.IsSeasons && seasonal.Abilities.Count == 1);

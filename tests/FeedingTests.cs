@@ -9,21 +9,6 @@ using Xunit;
 public class FeedingTests
 {
     [Fact]
-    public void ReservedFeedLeavesTheWarehouseWhenTakenAndTheRestIsReleased()
-    {
-        var farm = Scenes.BuildFarm();
-        var buildings = LogisticManager.Instance.GetBuildingsWithResources(farm.Feed, farm.Barn.transform.position);
-        var reserved = LogisticManager.Instance.TryToReserveResource(buildings, farm.Feed, 50, true).Single();
-
-        Assert.Equal(250, farm.Warehouse.StoredResources.Check(farm.Feed));
-        Assert.Equal(20, reserved.TakeReserved(20).Amount);
-        Assert.Equal(280, farm.Warehouse.StoredResources.Amount(farm.Feed));
-        reserved.ReleaseReserved();
-        Assert.Equal(280, farm.Warehouse.StoredResources.Check(farm.Feed));
-        Assert.Empty(LogisticManager.Instance.TryToReserveResource(buildings, farm.Feed, 281, true));
-    }
-
-    [Fact]
     public void ADayMovesFeedIntoTheBarnAndMilkIntoTheWarehouse()
     {
         var farm = Scenes.BuildFarm();

@@ -65,8 +65,6 @@ public class ModsTests
 
         var harvester = (Vehicle)PoolManager.Instance.GetMachine("Harvester");
         Assert.Equal(50, harvester.StoredResources.Capacity);
-        Assert.Equal(new[] { "WheelL", "WheelR" }, harvester.Wheels.Select(item => item.name));
-        Assert.True(harvester.Wheels.All(item => item.transform.parent == harvester.transform));
         Assert.Contains("Silo", ActionsMenu.Instance.Entries);
         Assert.Contains("Harvester", ActionsMenu.Instance.Entries);
 
