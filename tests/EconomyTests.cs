@@ -106,15 +106,16 @@ public class EconomyTests
     {
         var farm = Scenes.BuildFarm();
         var stock = farm.Warehouse.StoredResources;
-        var reserved = LogisticManager.Instance.TryToReserveResource(new System.Collections.Generic.List<Building> { farm.Warehouse }, farm.Feed, 10, true)[0];
+        var warehouses = new System.Collections.Generic.List<Building> { farm.Warehouse };
+        var reserved = LogisticManager.Instance.TryToReserveResource(warehouses, farm.Feed, 10, true)[0];
 
         Assert.Equal(4, reserved.TakeReserved(4).Amount);
         Assert.Equal(6, reserved.Rest);
         reserved.ReleaseReserved();
         Assert.Equal(296, stock.Check(farm.Feed));
-        Assert.Empty(LogisticManager.Instance.TryToReserveResource(new System.Collections.Generic.List<Building> { farm.Warehouse }, farm.Feed, 297, true));
+        Assert.Empty(LogisticManager.Instance.TryToReserveResource(warehouses, farm.Feed, 297, true));
 
-        reserved = LogisticManager.Instance.TryToReserveResource(new System.Collections.Generic.List<Building> { farm.Warehouse }, farm.Feed, 10, true)[0];
+        reserved = LogisticManager.Instance.TryToReserveResource(warehouses, farm.Feed, 10, true)[0];
         stock.StoredResourcesList.Single(item => item.Resource == farm.Feed).Amount = 5;
         Assert.Equal(5, reserved.TakeReserved(50).Amount);
         Assert.Equal(5, reserved.AmountTaken);
