@@ -411,9 +411,9 @@ public class FeedingCall : AnimalsBuildingCall {
                 }
             }
 
-            // A staff member counted as in the building but outside every "buildinginside"
-            // collider first passes through the nearest exit entrance.
-            if (!staffInsideBuilding) {
+            // A staff member inside a "buildinginside" collider first passes through the nearest
+            // exit entrance.
+            if (staffInsideBuilding) {
                 Entrance[] exitEntramces = AnimalsBuilding.Entrances
                     .Where(item => item.name.ToLower().Contains("exit")).ToArray();
                 Entrance staffExitEntrance = null;
@@ -449,7 +449,7 @@ public class FeedingCall : AnimalsBuildingCall {
             yield return GetResource(staff, false);
  
             // GetResource may leave the staff member empty-handed, and that ends the feed run.
-            if (staff.StoredResources == null)
+            if (!staff.StoredResources.HasAny)
                 yield break;
             
             Resource res = staff.StoredResources.Resource;

@@ -66,10 +66,18 @@ public class ResourcesManager : UnitySingleton<ResourcesManager>
 		}
 
 		var resAmounts = GetResourcesAmounts();
+		// A resource missing from the warehouses on a day records zero for that day; before Start
+		// there is no history yet.
+		if (_resourcesAmountsHistories != null)
+		{
+			foreach (var his in _resourcesAmountsHistories.Where(item => !resAmounts.ContainsKey(item.Resource)))
+			{
+				his.AddAmount(0f);
+			}
+		}
+
 		foreach (var resourceAmount in resAmounts)
 		{
-			// A resource missing from the warehouses on a day gets no entry, so its history skips
-			// that day rather than recording zero.
 			var his = _resourcesAmountsHistories.FirstOrDefault(item => item.Resource == resourceAmount.Key);
 			if (his != null)
 			{

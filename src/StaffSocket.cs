@@ -160,9 +160,9 @@ public class StaffSocket : MonoBehaviour
         AttachedStaff.CurrentVehicle = null;
         AttachedStaff.CurrentMachine = null;
 
-        // Sets the worker past the machine's lower bounds corner, away from its collider. Example:
-        // pivot at (0,0,0) and bounds.min at (-2,0,-1) gives (-3,0,-1.5).
-        AttachedStaff.transform.position = _parent.transform.position + (_parent.Collider.bounds.min - _parent.transform.position) * 1.5f;
+        // Places the worker on the ground past the machine's lower bounds corner, away from its
+        // collider. Example: pivot at (0,0,0) and bounds.min at (-2,-1,-1) gives (-3,0,-1.5).
+        GameManager.Place<Staff>(AttachedStaff, _parent.transform.position + (_parent.Collider.bounds.min - _parent.transform.position) * 1.5f, null, 0.3f);
 
         AttachedStaff = null;
 

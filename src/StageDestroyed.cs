@@ -94,6 +94,7 @@ public class StageDestroyed : MonoBehaviour
             }
 
             DestroyedStage = destroyedChild.gameObject;
+            DestroyedMeshRenderer = DestroyedStage.GetComponent<MeshRenderer>();
         }
         StartCoroutine(Construction());
 

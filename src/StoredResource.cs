@@ -34,9 +34,9 @@ public class StoredResource
 	public bool IsExpired => GetExpireDate < TimeManager.Instance.GameTime;
 
 	/// <summary>
-	/// A cooler adds 30 percent of the stored expiry value itself, not of the remaining time.
+	/// A cooler adds 30 percent of the resource's shelf life, not of the remaining time.
 	/// </summary>
-	public float OffSet => IsStoredInCooler ? 0.3f * ExpireDate : 0f;
+	public float OffSet => IsStoredInCooler ? 0.3f * Resource.ExpirationDateOffset / TimeManager.GameTimeDaysMultiplier : 0f;
 
 	public bool IsStoredInCooler
 	{

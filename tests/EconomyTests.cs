@@ -92,9 +92,9 @@ public class EconomyTests
         Assert.True(harvested.IsExpired);
 
         farm.Warehouse.Name = "WarehouseWithCooler";
-        farm.Warehouse.StoredResources.Add(harvested);
+        farm.Warehouse.StoredResources.Add(StoredResource.Harvest(farm.Milk, 10));
         var cooled = farm.Warehouse.StoredResources.StoredResourcesList.Last();
-        Assert.Equal(1.3f * cooled.ExpireDate, cooled.GetExpireDate, 1);
+        Assert.Equal(cooled.ExpireDate + 0.3f * 30 * TimeManager.WaitTimeDay, cooled.GetExpireDate, 1);
         Assert.False(cooled.IsExpired);
 
         var loaded = new StoredResource.Model(harvested).GetObject();
@@ -144,7 +144,13 @@ public class EconomyTests
         Assert.Equal(0, contract.Progress);
         ResourcesManager.Instance.OnDayChange(5, 6);
         Assert.False(contract.IsDone);
+        farm.Warehouse.StoredResources.Clear(0);
+        second.StoredResources.Clear(0);
         ResourcesManager.Instance.OnDayChange(6, 7);
+        farm.Warehouse.StoredResources.Add(farm.Feed, 350);
+        ResourcesManager.Instance.OnDayChange(7, 8);
+        Assert.False(contract.IsDone);
+        ResourcesManager.Instance.OnDayChange(8, 9);
         Assert.True(contract.IsDone);
 
         var history = new ResourcesManager.ResourceAmountsHistory(farm.Feed, 5);

@@ -31,6 +31,34 @@ public class FeedingTests
     }
 
     [Fact]
+    public void WorkersWhoFindTheReservedFeedGoneEndTheFeedRun()
+    {
+        var farm = Scenes.BuildFarm();
+        EngineLoop.Run(15);
+        farm.Warehouse.StoredResources.Clear(0);
+        EngineLoop.Run(TimeManager.WaitTimeDay - 16);
+
+        Assert.Empty(EngineLoop.Exceptions);
+        Assert.All(farm.Workers, worker => Assert.True(worker.IsHome && !worker.IsBusy));
+    }
+
+    [Fact]
+    public void AWorkerInsideTheBarnLeavesItThroughTheExit()
+    {
+        var farm = Scenes.BuildFarm();
+        farm.Barn.AssignedStaff.Clear();
+        EngineLoop.Step();
+        var worker = farm.Workers[0];
+        worker.CurrentBuilding = farm.Barn;
+        worker.transform.position = farm.Barn.transform.position;
+        var exit = typeof(FeedingCall).GetMethod("ExitAnimalsBuilding", BindingFlags.NonPublic | BindingFlags.Instance);
+        worker.StartCoroutine((System.Collections.IEnumerator)exit.Invoke(new FeedingCall(farm.Barn, farm.Workers), new object[] { worker }));
+        EngineLoop.Run(10);
+
+        Assert.True(worker.transform.position.z > 28 && worker.CurrentBuilding == null);
+    }
+
+    [Fact]
     public void FeedIsToppedUpOnlyBelowTheMinimumDays()
     {
         var farm = Scenes.BuildFarm();

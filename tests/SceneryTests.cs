@@ -93,6 +93,11 @@ public class SceneryTests
         Assert.True(wall.GetComponent<MeshRenderer>().enabled);
         EngineLoop.Run(1.1f);
         Assert.True(ruin == null && wall.GetComponent<StageDestroyed>() == null);
+
+        wall = Wall(true);
+        wall.PrepareConstruction(false);
+        wall.SetStage(false, true);
+        Assert.True(wall.GetComponent<MeshRenderer>().enabled);
     }
 
     [Fact]

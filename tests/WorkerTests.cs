@@ -180,6 +180,7 @@ public class WorkerTests
         Assert.Equal(StaffMeshState.Idle, worker.StaffMesh.CurrentState);
         Assert.Null(worker.CurrentMachine);
         Assert.False(tractor.Collider.bounds.Contains(worker.transform.position));
+        Assert.Equal(0, worker.transform.position.y);
     }
 
     [Fact]

@@ -107,6 +107,11 @@ namespace Assets.Scripts
                                 _harvestBoxGameObject.transform.localScale = new Vector3(1, amountFactor, 1);
                             }
                         }
+                        else
+                        {
+                            // Any other resource is not shown in the box either.
+                            this.SetMaterial(null);
+                        }
 
                     }
                     else
