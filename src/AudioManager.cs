@@ -20,7 +20,7 @@ public class AudioManager : UnitySingleton<AudioManager>
     /// Loads the clip "Sounds/&lt;fileName&gt;.wav" (kept for later calls with cache), puts it on
     /// the source, plays it when asked and hands it to onLoaded. A missing file logs a warning.
     /// </summary>
-    public void GetClipStreaminAssets(string fileName, AudioSource audioSource, bool play, bool loop, Action<AudioClip> onLoaded, bool cache)
+    public void GetClipStreamingAssets(string fileName, AudioSource audioSource, bool play, bool loop, Action<AudioClip> onLoaded, bool cache)
     {
         if (!_clips.TryGetValue(fileName, out var clip))
         {

@@ -13,15 +13,15 @@ public class StaffMesh : MonoBehaviour, StateMachine.Listener
 {
     private Staff _staff;
     private StaffMeshState _currentState;
-    private SkinnedMeshRenderer _skinedMeshRenderer;
+    private SkinnedMeshRenderer _skinnedMeshRenderer;
     private MeshRenderer _meshRenderer;
     private MeshFilter _meshFilter;
     public Animator _animator;
     private StateMachine _stateMachine;
     private int _layerIndex;
-    private Action<string> _onStateAimationFinish;
+    private Action<string> _onStateAnimationFinish;
     private string _subStateName;
-    private string _onStateAnimationFnishState;
+    private string _onStateAnimationFinishState;
     private Dictionary<int, StaffMeshState> _animatorStates;
     private bool _isVisible;
     private AudioSource _audioSource;
@@ -49,7 +49,7 @@ public class StaffMesh : MonoBehaviour, StateMachine.Listener
 
     private void Awake()
     {
-        _skinedMeshRenderer = GetComponentInChildren<SkinnedMeshRenderer>();
+        _skinnedMeshRenderer = GetComponentInChildren<SkinnedMeshRenderer>();
 
         _animator = GetComponent<Animator>();
 
@@ -143,11 +143,11 @@ public class StaffMesh : MonoBehaviour, StateMachine.Listener
     {
         Mesh mesh = new Mesh();
 
-        _meshRenderer = _skinedMeshRenderer.gameObject.AddComponent<MeshRenderer>();
-        _meshFilter = _skinedMeshRenderer.gameObject.AddComponent<MeshFilter>();
+        _meshRenderer = _skinnedMeshRenderer.gameObject.AddComponent<MeshRenderer>();
+        _meshFilter = _skinnedMeshRenderer.gameObject.AddComponent<MeshFilter>();
         _meshFilter.mesh = mesh;
-        _skinedMeshRenderer.BakeMesh(_meshFilter.mesh);
-        _meshRenderer.sharedMaterials = _skinedMeshRenderer.sharedMaterials;
+        _skinnedMeshRenderer.BakeMesh(_meshFilter.mesh);
+        _meshRenderer.sharedMaterials = _skinnedMeshRenderer.sharedMaterials;
 
     }
 
@@ -157,7 +157,7 @@ public class StaffMesh : MonoBehaviour, StateMachine.Listener
         yield return new WaitWhile(() => _animator.GetCurrentAnimatorStateInfo(0).fullPathHash == initialStateHash);
         yield return null;
 
-        _skinedMeshRenderer.BakeMesh(_meshFilter.mesh);
+        _skinnedMeshRenderer.BakeMesh(_meshFilter.mesh);
     }
 
     /// <summary>
@@ -179,9 +179,9 @@ public class StaffMesh : MonoBehaviour, StateMachine.Listener
                 fbb.solver.IKPositionWeight = 1;
                 fbb.solver.iterations = 1;
             }
-            if(_skinedMeshRenderer != null)
+            if(_skinnedMeshRenderer != null)
             {
-                _skinedMeshRenderer.enabled = true;
+                _skinnedMeshRenderer.enabled = true;
             }
             if (_meshRenderer != null)
             {
@@ -208,10 +208,10 @@ public class StaffMesh : MonoBehaviour, StateMachine.Listener
                 }
                 fbb.solver.IKPositionWeight = 1;
                 fbb.solver.iterations = 1;
-                _skinedMeshRenderer.enabled = true;
+                _skinnedMeshRenderer.enabled = true;
                 if (_meshRenderer)
                 {
-                    _skinedMeshRenderer.BakeMesh(_meshFilter.mesh);
+                    _skinnedMeshRenderer.BakeMesh(_meshFilter.mesh);
                 }
 
                 _meshRenderer.enabled = false;
@@ -224,10 +224,10 @@ public class StaffMesh : MonoBehaviour, StateMachine.Listener
                 }
                 fbb.solver.IKPositionWeight = 0;
                 fbb.solver.iterations = 0;
-                _skinedMeshRenderer.enabled = false;
+                _skinnedMeshRenderer.enabled = false;
                 if (!_meshRenderer.enabled)
                 {
-                    _skinedMeshRenderer.BakeMesh(_meshFilter.mesh);
+                    _skinnedMeshRenderer.BakeMesh(_meshFilter.mesh);
                 }
                 _meshRenderer.enabled = true;
             }
@@ -264,8 +264,8 @@ public class StaffMesh : MonoBehaviour, StateMachine.Listener
     public void SetVisible(bool visible)
     {
         _isVisible = visible;
-        if (_skinedMeshRenderer != null)
-            _skinedMeshRenderer.enabled = visible;
+        if (_skinnedMeshRenderer != null)
+            _skinnedMeshRenderer.enabled = visible;
         if (_meshRenderer != null)
             _meshRenderer.enabled = visible;
 
@@ -323,7 +323,7 @@ public class StaffMesh : MonoBehaviour, StateMachine.Listener
     /// The finish callback fires when the animator leaves the state named by finishingStateName, or
     /// by the state itself when no name is given.
     /// </summary>
-    public void SetState(StaffMeshState state, Action<string> onStateAimationFinish, string finishingStateName = null)
+    public void SetState(StaffMeshState state, Action<string> onStateAnimationFinish, string finishingStateName = null)
     {
         if (_footstepCoroutine != null)
         {
@@ -331,9 +331,9 @@ public class StaffMesh : MonoBehaviour, StateMachine.Listener
             _footstepCoroutine = null;
         }
 
-        _onStateAimationFinish = onStateAimationFinish;
-        if (_onStateAimationFinish != null)
-            _onStateAnimationFnishState = finishingStateName == null ? state.ToString() : finishingStateName;
+        _onStateAnimationFinish = onStateAnimationFinish;
+        if (_onStateAnimationFinish != null)
+            _onStateAnimationFinishState = finishingStateName == null ? state.ToString() : finishingStateName;
 
         int stateID = (int)state;
         if (state == StaffMeshState.Walking)
@@ -354,7 +354,7 @@ public class StaffMesh : MonoBehaviour, StateMachine.Listener
             {
                 // Spraying rebinds the animator first, which resets it and so needs the listener
                 // registered again.
-                RebindAniamtor();
+                RebindAnimator();
             }
             ResetToolMasks();
         }
@@ -363,7 +363,7 @@ public class StaffMesh : MonoBehaviour, StateMachine.Listener
         transform.localPosition = Vector3.zero;
         _animator.SetInteger("State", stateID);
 
-        if (!_skinedMeshRenderer.enabled && state != _currentState)
+        if (!_skinnedMeshRenderer.enabled && state != _currentState)
         {
             _currentState = state;
             StartCoroutine(SetMeshRendererCoroutine());
@@ -380,7 +380,7 @@ public class StaffMesh : MonoBehaviour, StateMachine.Listener
 
         if (audioSource == null)
             audioSource = _audioSource;
-        UnitySingleton<AudioManager>.Instance.GetClipStreaminAssets(
+        UnitySingleton<AudioManager>.Instance.GetClipStreamingAssets(
                   streamingAssetsSound,
                   audioSource,
                   true,
@@ -419,34 +419,34 @@ public class StaffMesh : MonoBehaviour, StateMachine.Listener
         {
             var stateName = finishingState.Value.ToString();
             // Only the state named in SetState raises the callback; other exits are ignored.
-            if (_onStateAimationFinish != null && stateName == _onStateAnimationFnishState)
+            if (_onStateAnimationFinish != null && stateName == _onStateAnimationFinishState)
             {
-                _onStateAimationFinish(stateName);
+                _onStateAnimationFinish(stateName);
             }
         }
-        else if (_onStateAimationFinish != null &&
-            Animator.StringToHash("Base Layer." + _onStateAnimationFnishState) == stateHash)
+        else if (_onStateAnimationFinish != null &&
+            Animator.StringToHash("Base Layer." + _onStateAnimationFinishState) == stateHash)
         {
-            _onStateAimationFinish(_onStateAnimationFnishState);
+            _onStateAnimationFinish(_onStateAnimationFinishState);
         }
     }
 
     /// <summary>
     /// Layers 1 and 2 hold the right- and left-handed tool poses.
     /// </summary>
-    public void ResetToolMasks(bool rebindAniamtor = false)
+    public void ResetToolMasks(bool rebindAnimator = false)
     {
         _animator.SetLayerWeight(layerIndex: 1, weight: 0);
         _animator.SetLayerWeight(layerIndex: 2, weight: 0);
 
-        if (rebindAniamtor)
+        if (rebindAnimator)
         {
-            RebindAniamtor();
+            RebindAnimator();
         }
 
     }
 
-    public void RebindAniamtor()
+    public void RebindAnimator()
     {
         _animator.Rebind();
         _stateMachine = _animator.GetBehaviour<StateMachine>();
@@ -475,7 +475,7 @@ public class StaffMesh : MonoBehaviour, StateMachine.Listener
 
         // The materials getter returns copies, so they must be assigned back for the changes to
         // show.
-        var materials = _skinedMeshRenderer.materials;
+        var materials = _skinnedMeshRenderer.materials;
         for(int i = 0; i < Colors.Length; i++)
         {
             // Colours go to _Color1, _Color2 and so on on the first material; _Color5 is used for
@@ -483,7 +483,7 @@ public class StaffMesh : MonoBehaviour, StateMachine.Listener
             materials[0].SetColor("_Color" + (i + 1), Colors[i]);
         }
 
-        _skinedMeshRenderer.materials = materials;
+        _skinnedMeshRenderer.materials = materials;
     }
 
     public void SetColors(Color[] colors)
@@ -535,14 +535,14 @@ public class StaffMesh : MonoBehaviour, StateMachine.Listener
 
     private void RefreshHead()
     {
-        if (this.Head != null && _skinedMeshRenderer != null)
+        if (this.Head != null && _skinnedMeshRenderer != null)
         {
-            var materials = _skinedMeshRenderer.materials;
+            var materials = _skinnedMeshRenderer.materials;
             // The head material is always the last slot on the skinned renderer.
             materials[materials.Length - 1] = this.Head.Materia;
             materials[0].SetColor("_Color5", this.Head.SkinMultiplierColor);
 
-            _skinedMeshRenderer.materials = materials;
+            _skinnedMeshRenderer.materials = materials;
         }
     }
 
@@ -582,7 +582,7 @@ public class StaffMesh : MonoBehaviour, StateMachine.Listener
     private void OnEnable()
     {
         if (this._isVisible)
-            this.SetState(_currentState, _onStateAimationFinish);
+            this.SetState(_currentState, _onStateAnimationFinish);
     }
 
     private IEnumerator FootstepCoroutine()
