@@ -29,15 +29,15 @@ public class AnimalsBuilding : Building
     /// <summary>
     /// The nearest child portal that is nearer the target than the worker; null when none is left.
     /// </summary>
-    public Vector3? GetNearestportal(Staff staff, Vector3 target)
+    public Vector3? GetNearestPortal(Staff staff, Vector3 target)
     {
         var staffDistance = staff.transform.position.XZDistance(target);
-        var portal = gameObject.FindChildrenWithNameContains(false, true, "portal")
+        var portals = gameObject.FindChildrenWithNameContains(false, true, "portal")
             .Select(item => item.transform.position)
             .Where(item => item.XZDistance(target) < staffDistance)
             .OrderBy(item => item.XZDistance(staff.transform.position))
             .ToList();
-        return portal.Count > 0 ? portal[0] : (Vector3?)null;
+        return portals.Count > 0 ? portals[0] : (Vector3?)null;
     }
 
     /// <summary>

@@ -163,11 +163,11 @@ public class FeedingCall : AnimalsBuildingCall {
                     if (staffInsideBuilding) {
                         // An entrance named "exit" is preferred when leaving the inside area;
                         // otherwise the entrance nearest the animal is used.
-                        Entrance[] exitEntramces = AnimalsBuilding.Entrances
+                        Entrance[] exitEntrances = AnimalsBuilding.Entrances
                             .Where(item => item.name.ToLower().Contains("exit")).ToArray();
                         Entrance animalExitEntrance = null;
-                        if (exitEntramces != null) {
-                            animalExitEntrance = AnimalsBuilding.GetNearestEntrance(exitEntramces, animal.transform.position);
+                        if (exitEntrances != null) {
+                            animalExitEntrance = AnimalsBuilding.GetNearestEntrance(exitEntrances, animal.transform.position);
                         }
 
                         if (animalExitEntrance != null) {
@@ -180,7 +180,7 @@ public class FeedingCall : AnimalsBuildingCall {
                     Vector3? portal = null;
                     // Steps through portals one at a time until no portal stands between the staff
                     // member and the animal.
-                    while (animal != null && (portal = AnimalsBuilding.GetNearestportal(staff, animal.transform.position)) != null) {
+                    while (animal != null && (portal = AnimalsBuilding.GetNearestPortal(staff, animal.transform.position)) != null) {
                         yield return staff.SimpleMovementCoroutine((Vector3)portal, -1);
                     }
                     
@@ -224,11 +224,11 @@ public class FeedingCall : AnimalsBuildingCall {
         }
 
         if (staffInsideBuilding2) {
-            Entrance[] exitEntramces = AnimalsBuilding.Entrances
+            Entrance[] exitEntrances = AnimalsBuilding.Entrances
                 .Where(item => item.name.ToLower().Contains("exit")).ToArray();
             Entrance animalExitEntrance = null;
-            if (exitEntramces != null) {
-                animalExitEntrance = AnimalsBuilding.GetNearestEntrance(exitEntramces, staff.transform.position);
+            if (exitEntrances != null) {
+                animalExitEntrance = AnimalsBuilding.GetNearestEntrance(exitEntrances, staff.transform.position);
             }
 
             if (animalExitEntrance != null) {
@@ -293,17 +293,17 @@ public class FeedingCall : AnimalsBuildingCall {
         Animal closestAnimal = null;
 
         for (int i = 0; i < AnimalsBuilding.AssignedAnimals.Count; i++) {
-            var cow = AnimalsBuilding.AssignedAnimals[i];
+            var animal = AnimalsBuilding.AssignedAnimals[i];
             // Animals already picked during this call are skipped, so one animal is never tended
             // twice before _servedAnimals is cleared.
-            bool alreadyChecked = _servedAnimals.Where(item => item == cow).Any();
+            bool alreadyChecked = _servedAnimals.Where(item => item == animal).Any();
 
-            if (cow.CanProduce && !alreadyChecked) {
+            if (animal.CanProduce && !alreadyChecked) {
                 // closestToPosition must have a value, or reading .Value throws.
-                float distance = cow.transform.position.XZDistance(closestToPosition.Value);
+                float distance = animal.transform.position.XZDistance(closestToPosition.Value);
                 if (distance < closestDistance) {
                     closestDistance = distance;
-                    closestAnimal = cow;
+                    closestAnimal = animal;
                 }
             }
         }
@@ -414,11 +414,11 @@ public class FeedingCall : AnimalsBuildingCall {
             // A staff member inside a "buildinginside" collider first passes through the nearest
             // exit entrance.
             if (staffInsideBuilding) {
-                Entrance[] exitEntramces = AnimalsBuilding.Entrances
+                Entrance[] exitEntrances = AnimalsBuilding.Entrances
                     .Where(item => item.name.ToLower().Contains("exit")).ToArray();
                 Entrance staffExitEntrance = null;
-                if (exitEntramces != null) {
-                    staffExitEntrance = AnimalsBuilding.GetNearestEntrance(exitEntramces, staff.transform.position);
+                if (exitEntrances != null) {
+                    staffExitEntrance = AnimalsBuilding.GetNearestEntrance(exitEntrances, staff.transform.position);
                 }
 
                 if (staffExitEntrance != null) {
@@ -432,7 +432,7 @@ public class FeedingCall : AnimalsBuildingCall {
         Vector3? portal = null;
         // Steps through portals toward the nearest entrance until none remain, then leaves the
         // building.
-        while ((portal = AnimalsBuilding.GetNearestportal(staff, nearestEntrance.transform.position)) != null) {
+        while ((portal = AnimalsBuilding.GetNearestPortal(staff, nearestEntrance.transform.position)) != null) {
             yield return staff.SimpleMovementCoroutine((Vector3)portal, -1);
         }
 
