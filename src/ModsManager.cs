@@ -61,15 +61,15 @@ public class ModsManager : UnitySingleton<ModsManager>
 					var gameObject = item as GameObject;
 					if (gameObject != null)
 					{
-						var buildingMode = gameObject.GetComponent<BuildingMod>();
-						if (buildingMode != null)
+						var buildingMod = gameObject.GetComponent<BuildingMod>();
+						if (buildingMod != null)
 						{
-							Building.MakeFromMod(buildingMode, gameObject);
+							Building.MakeFromMod(buildingMod, gameObject);
 						}
-						var machineMode = gameObject.GetComponent<MachineMod>();
-						if (machineMode != null)
+						var machineMod = gameObject.GetComponent<MachineMod>();
+						if (machineMod != null)
 						{
-							Machine.MakeFromMod(machineMode, gameObject);
+							Machine.MakeFromMod(machineMod, gameObject);
 						}
 						var resourceMod = gameObject.GetComponent<ResourceMod>();
 						if (resourceMod != null)
@@ -111,11 +111,11 @@ public class ModsManager : UnitySingleton<ModsManager>
 		{
 			foreach (var item in Plants)
 			{
-				var plantMode = item.Key;
+				var plantMod = item.Key;
 				var plantNative = item.Value;
 				if (plantNative.name == name)
 				{
-					plant = Plants[plantMode];
+					plant = Plants[plantMod];
 					break;
 				}
 			}
