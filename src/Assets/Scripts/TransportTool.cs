@@ -21,7 +21,7 @@ namespace Assets.Scripts
         private GameObject _harvestBoxGameObject;
         private MeshRenderer _harvestBoxMeshRenderer;
 
-        private SeedlingsBox SeedlingsBox;
+        private SeedlingsBox _seedlingsBox;
 
 
         /// <summary>
@@ -44,24 +44,24 @@ namespace Assets.Scripts
                 }
             }
 
-            List<SeedlingsBox> seedlingsBox = global::SeedlingsBox.CreateAll(this);
+            List<SeedlingsBox> seedlingsBox = SeedlingsBox.CreateAll(this);
             if (seedlingsBox != null)
             {
                 if (seedlingsBox.Count > 0)
                 {
-                    SeedlingsBox = seedlingsBox[0];
+                    _seedlingsBox = seedlingsBox[0];
                 }
             }
 
 
-            StartCoroutine(Coroutine());
+            StartCoroutine(RefreshHarvestBoxCoroutine());
 
         }
 
         /// <summary>
         /// Refreshes the box every 2 seconds rather than each frame.
         /// </summary>
-        private IEnumerator Coroutine()
+        private IEnumerator RefreshHarvestBoxCoroutine()
         {
             while (true)
             {
