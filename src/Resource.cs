@@ -114,21 +114,21 @@ public class Resource : ScriptableObject
 
 		float delta = Mathf.Abs(today - harvestAt);
 
-		float delta2;
+		float wrappedDelta;
 		
 		// Distance across the year boundary, measured the other way round the calendar.
 		if (today > 183)
 		{
-			delta2 = Mathf.Abs(365 - today + harvestAt);
+			wrappedDelta = Mathf.Abs(365 - today + harvestAt);
 		}
 		else
 		{
-			delta2 = Mathf.Abs(today + 365 - harvestAt);
+			wrappedDelta = Mathf.Abs(today + 365 - harvestAt);
 		}
 		
-		if (delta > delta2)
+		if (delta > wrappedDelta)
 		{
-			delta = delta2;
+			delta = wrappedDelta;
 		}
 
 		float multiplier = Mathf.Clamp(delta / 200f, 0.05f, 0.95f) + 0.45f;

@@ -70,18 +70,18 @@ public class ResourcesManager : UnitySingleton<ResourcesManager>
 		// there is no history yet.
 		if (_resourcesAmountsHistories != null)
 		{
-			foreach (var his in _resourcesAmountsHistories.Where(item => !resAmounts.ContainsKey(item.Resource)))
+			foreach (var history in _resourcesAmountsHistories.Where(item => !resAmounts.ContainsKey(item.Resource)))
 			{
-				his.AddAmount(0f);
+				history.AddAmount(0f);
 			}
 		}
 
 		foreach (var resourceAmount in resAmounts)
 		{
-			var his = _resourcesAmountsHistories.FirstOrDefault(item => item.Resource == resourceAmount.Key);
-			if (his != null)
+			var history = _resourcesAmountsHistories.FirstOrDefault(item => item.Resource == resourceAmount.Key);
+			if (history != null)
 			{
-				his.AddAmount(resourceAmount.Value);
+				history.AddAmount(resourceAmount.Value);
 			}
 			else
 			{
@@ -91,7 +91,7 @@ public class ResourcesManager : UnitySingleton<ResourcesManager>
 
 		if (ContractsManager.Instance != null)
 		{
-			ContractsManager.Instance.OnDailyCheckResourcesAmont(_resourcesAmountsHistories);
+			ContractsManager.Instance.OnDailyCheckResourcesAmount(_resourcesAmountsHistories);
 		}
 	}
 

@@ -23,17 +23,17 @@ public class StaffHeader
     /// </summary>
     public static StaffHeader Randomize(bool season = false)
     {
-        var head = new StaffHeader();
+        var header = new StaffHeader();
 
-        head.Colors = UnitySingleton<Randomizer>.Instance.GetRandomColors(numberOfColors: 4);
-        head.Female = UnityEngine.Random.value >= 0.5f;
-        head.Name = UnitySingleton<Randomizer>.Instance.GetRandomName(head.Female);
-        head.Surname = UnitySingleton<Randomizer>.Instance.GetRandomSurname(head.Female);
+        header.Colors = UnitySingleton<Randomizer>.Instance.GetRandomColors(numberOfColors: 4);
+        header.Female = UnityEngine.Random.value >= 0.5f;
+        header.Name = UnitySingleton<Randomizer>.Instance.GetRandomName(header.Female);
+        header.Surname = UnitySingleton<Randomizer>.Instance.GetRandomSurname(header.Female);
         // Int Random.Range excludes the upper bound, so this is 1 or 2 draws; a repeated pick is
         // skipped, so the count can end lower.
         var abilitiesCount = UnityEngine.Random.Range(1, 3);
 
-        head.Abilities = new Dictionary<Ability, float>();
+        header.Abilities = new Dictionary<Ability, float>();
         if (!season)
         {
             for (int i = 0; i < abilitiesCount; i++)
@@ -42,36 +42,36 @@ public class StaffHeader
                 // is never picked here.
                 var abilityIndex = UnityEngine.Random.Range(0, GameManager.StaffAbilities.Count() - 1);
                 var ability = GameManager.StaffAbilities[abilityIndex];
-                if (head.Abilities.ContainsKey(ability))
+                if (header.Abilities.ContainsKey(ability))
                     continue;
                 // Rounds to steps of 0.2 in 0 to 1, e.g. 0.47 * 5 = 2.35, rounds to 2, gives 0.4.
-                head.Abilities.Add(ability, (float)Math.Round(UnityEngine.Random.Range(0f, 1f) * 5) / 5);
+                header.Abilities.Add(ability, (float)Math.Round(UnityEngine.Random.Range(0f, 1f) * 5) / 5);
             }
         }
         else
         {
             // First throws if no ability is named exactly "Seasons"; IsSeasons compares
             // case-insensitively instead.
-            head.Abilities.Add(GameManager.StaffAbilities.First(item => item.Name == "Seasons"), (float)Math.Round(UnityEngine.Random.Range(0f, 1f) * 5) / 5);
+            header.Abilities.Add(GameManager.StaffAbilities.First(item => item.Name == "Seasons"), (float)Math.Round(UnityEngine.Random.Range(0f, 1f) * 5) / 5);
         }
 
-        if (head.Female)
+        if (header.Female)
         {
-            head.Head = GameManager.StaffHeadsFemale[UnityEngine.Random.Range(0, GameManager.StaffHeadsFemale.Length)];
+            header.Head = GameManager.StaffHeadsFemale[UnityEngine.Random.Range(0, GameManager.StaffHeadsFemale.Length)];
         }
         else
         {
-            head.Head = GameManager.StaffHeadsMale[UnityEngine.Random.Range(0, GameManager.StaffHeadsMale.Length)];
+            header.Head = GameManager.StaffHeadsMale[UnityEngine.Random.Range(0, GameManager.StaffHeadsMale.Length)];
         }
 
         // Base wage falls in 400 to 500 before abilities are added.
-        head.WageBase = 400 + (UnityEngine.Random.value * 100);
+        header.WageBase = 400 + (UnityEngine.Random.value * 100);
         // Example: abilities 0.4 and 0.8 give 1.2 * 2 * 100 = 240, times HRStaffFactor.
-        head.WageBase += head.Abilities.Values.Sum() * head.Abilities.Keys.Count * 100 * TrainingFactor.HRStaffFactor;
+        header.WageBase += header.Abilities.Values.Sum() * header.Abilities.Keys.Count * 100 * TrainingFactor.HRStaffFactor;
 
-        head.Energy = 1f;
+        header.Energy = 1f;
 
-        return head;
+        return header;
     }
 
     public bool IsSeasons { get { return Abilities.Any(item => item.Key.Name.ToLower() == "seasons"); } }

@@ -398,9 +398,9 @@ public class StaffMesh : MonoBehaviour, StateMachine.Listener
     {
         var finishingState = GetAnimatorState(stateHash);
 
-        var currentHash = _animator.GetCurrentAnimatorStateInfo(0);
+        var currentStateInfo = _animator.GetCurrentAnimatorStateInfo(0);
 
-        var currentState = GetAnimatorState(currentHash.fullPathHash);
+        var currentState = GetAnimatorState(currentStateInfo.fullPathHash);
 
         if (finishingState.HasValue)
         {

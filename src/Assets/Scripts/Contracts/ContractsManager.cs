@@ -27,7 +27,7 @@ namespace Assets.Scripts.Contracts
             }
         }
 
-        public void OnDailyCheckResourcesAmont(List<ResourcesManager.ResourceAmountsHistory> histories)
+        public void OnDailyCheckResourcesAmount(List<ResourcesManager.ResourceAmountsHistory> histories)
         {
             foreach (var contract in Contracts.Where(item => !item.IsDone && item.Days > 0))
             {
