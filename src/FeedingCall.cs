@@ -491,9 +491,7 @@ public class FeedingCall : AnimalsBuildingCall {
         var reservedResources = LogisticManager.Instance.TryToReserveResource(buildings, resource, amount, fullAmountRequired);
         ReservedResources.AddRange(reservedResources);
         // The sum covers every reservation this call holds, not just the amount added here.
-        float reservedAmount = ReservedResources.Sum(item => item.AmountReserved);
-
-        return reservedAmount;
+        return ReservedResources.Sum(item => item.AmountReserved);
     }
 
     private IEnumerator TransportProducedResourcesCoroutine(Staff staff) {

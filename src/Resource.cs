@@ -131,9 +131,7 @@ public class Resource : ScriptableObject
 			delta = wrappedDelta;
 		}
 
-		float multiplier = Mathf.Clamp(delta / 200f, 0.05f, 0.95f) + 0.45f;
-
-		return multiplier;
+		return Mathf.Clamp(delta / 200f, 0.05f, 0.95f) + 0.45f;
 	}
 
 	/// <summary>

@@ -569,9 +569,7 @@ public class StaffMesh : MonoBehaviour, StateMachine.Listener
         if (!_animatorStates.ContainsKey(stateHash))
             return null;
 
-        var state = _animatorStates[stateHash];
-
-        return state;
+        return _animatorStates[stateHash];
 
     }
 

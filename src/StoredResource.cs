@@ -44,10 +44,9 @@ public class StoredResource
 		{
 			// Matched by reference in a warehouse named "WarehouseWithCooler"; scans every
 			// warehouse on each call.
-			var t = LogisticManager.Instance.GetAllBuildings<WarehouseBuilding>().Where(item =>
+			return LogisticManager.Instance.GetAllBuildings<WarehouseBuilding>().Where(item =>
 				item.StoredResources.StoredResourcesList.Where(sResource => sResource == this).Any() &&
 				item.Name == "WarehouseWithCooler").Any();
-			return t;
 		}
 	}
 
