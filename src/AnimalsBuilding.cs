@@ -37,7 +37,7 @@ public class AnimalsBuilding : Building
             .Where(item => item.XZDistance(target) < staffDistance)
             .OrderBy(item => item.XZDistance(staff.transform.position))
             .ToList();
-        return portals.Count > 0 ? portals[0] : (Vector3?)null;
+        return portals.Count > 0 ? portals[0] : null;
     }
 
     /// <summary>

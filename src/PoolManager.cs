@@ -93,8 +93,8 @@ public class PoolManager : MonoBehaviour
 
 		// Outline components added while in use are destroyed so a reused material is not
 		// highlighted; a pooled material is still inactive here, so inactive ones are searched too.
-		var outline = material.gameObject.GetComponentsInChildren<Outline>(true);
-		foreach (var item in outline)
+		var outlines = material.gameObject.GetComponentsInChildren<Outline>(true);
+		foreach (var item in outlines)
 		{
 			Destroy(item);
 		}

@@ -33,7 +33,7 @@ public class StaffPathfinding : MonoBehaviour
     private void Update()
     {
         // The current target is the first one listed.
-        _destination = _destinations.Count > 0 ? _destinations[0] : (Vector3?)null;
+        _destination = _destinations.Count > 0 ? _destinations[0] : null;
 
         this.DrawDebugLines();
 

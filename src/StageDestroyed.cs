@@ -102,11 +102,11 @@ public class StageDestroyed : MonoBehaviour
 
     private System.Collections.IEnumerator Construction()
     {
-        ConstructionSocket[] ConstructionSockets = DestroyedStage.GetComponentsInChildren<ConstructionSocket>();
+        ConstructionSocket[] constructionSockets = DestroyedStage.GetComponentsInChildren<ConstructionSocket>();
         var parentBuilding = GetComponentsInParent<Building>().FirstOrDefault();
         // Sockets are filled in reverse hierarchy order, one every half second; e.g. 6 sockets
         // take 3 seconds.
-        foreach (ConstructionSocket cSocket in ConstructionSockets.ToList().Reverse<ConstructionSocket>())
+        foreach (ConstructionSocket cSocket in constructionSockets.ToList().Reverse<ConstructionSocket>())
         {
             yield return new WaitForSeconds(0.5f);
             parentBuilding.FillConstructionSocket(cSocket);
